@@ -2,6 +2,8 @@ using System;
 
 namespace Zenrator
 {
+    public delegate void ChangedEventHandler(object sender, EventArgs e);
+
     public class MyEventTrigger
     {
         public event ChangedEventHandler Changed;

@@ -1,0 +1,25 @@
+using WaveLib.AudioMixer;
+
+namespace Zenrator
+{
+    /// <summary>
+    /// An item of the device combo box: shows the name and holds the mixer device.
+    /// </summary>
+    public class MyMixer
+    {
+        private readonly string name;
+
+        public MyMixer(string name, MixerDetail lineID)
+        {
+            this.name = name;
+            LineID = lineID;
+        }
+
+        public MixerDetail LineID { get; private set; }
+
+        public override string ToString()
+        {
+            return name;
+        }
+    }
+}

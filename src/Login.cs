@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Zenrator
+{
+    public class Login : Form
+    {
+    }
+}

@@ -352,9 +352,9 @@ namespace Zenrator
             {
                 if (cbMixers.SelectedIndex != iNumWavs)
                 {
-                    MixerLines lines = mMixers.Recording.UserLines;
                     var coll = (MyMixer)cbMixers.SelectedItem;
                     mMixers.Recording.DeviceId = coll.LineID.DeviceId;
+                    MixerLines lines = mMixers.Recording.UserLines;
                     for (int j = 0; j < lines.Count; j++)
                     {
                         MixerLine line = lines[j];

@@ -122,6 +122,7 @@ namespace Zenrator
                             process.Start();
                             process.WaitForExit();
                             process.Close();
+                            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
                             if (key != null)
                             {
                                 resample = 0;
@@ -168,6 +169,7 @@ namespace Zenrator
                         process.Start();
                         process.WaitForExit();
                         process.Close();
+                        key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
                         if (key != null)
                         {
                             resample = 0;

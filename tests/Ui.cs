@@ -19,7 +19,7 @@ namespace Zenrator.Tests
     internal static class Ui
     {
         private const string ResamplerKey = "CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}";
-        public const string SettingsKey = "Software\\Zenrator LTD\\Mixers";
+        private const string SettingsKey = "Software\\Zenrator LTD\\Mixers";
 
         public static T Get<T>(object target, string name)
         {

@@ -306,13 +306,13 @@ namespace Zenrator
                 // appending that entry last.
                 if (bIsVista == true && cbMixers.SelectedIndex != iNumWavs)
                 {
-                    // On Vista, the capture endpoint is unmuted and set to its maximum dB level
-                    // before the test.
+                    // On Vista, each active capture endpoint is unmuted and set to its maximum dB
+                    // level before the test.
                     var mmDeviceEnumerator = new MMDeviceEnumerator();
                     Devices = mmDeviceEnumerator.EnumerateAudioEndPoints(EDataFlow.eCapture, EDeviceState.DEVICE_STATE_ACTIVE);
                     for (int j = 0; j < Devices.Count; j++)
                     {
-                        MMDevice device = Devices[cbMixers.SelectedIndex];
+                        MMDevice device = Devices[j];
                         device.AudioEndpointVolume.Mute = false;
                         device.AudioEndpointVolume.MasterVolumeLevel = device.AudioEndpointVolume.VolumeRange.MaxdB;
                     }

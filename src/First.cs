@@ -530,13 +530,13 @@ namespace Zenrator
                             waveIn.DeviceNumber = i;
                         }
                     }
-                    if (source == "Zenrator" && bIsVista == false)
+                    if (source == "Zenrator" && bIsVista == true)
                     {
                         var mmDeviceEnumerator = new MMDeviceEnumerator();
                         Devices = mmDeviceEnumerator.EnumerateAudioEndPoints(EDataFlow.eCapture, EDeviceState.DEVICE_STATE_ACTIVE);
                         for (int j = 0; j < Devices.Count; j++)
                         {
-                            MMDevice device = Devices[cbMixers.SelectedIndex];
+                            MMDevice device = Devices[j];
                             device.AudioEndpointVolume.Mute = false;
                             device.AudioEndpointVolume.MasterVolumeLevel = device.AudioEndpointVolume.VolumeRange.MaxdB;
                         }

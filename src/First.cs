@@ -247,11 +247,16 @@ namespace Zenrator
         }
 
         /// <summary>
-        /// Repeats the elevation checks from FirstLoad, so it can count devices without loading the
-        /// form.
+        /// Repeats the resampler and elevation checks from FirstLoad, so it can count devices
+        /// without loading the form.
         /// </summary>
         public int LoadComboSettings2()
         {
+            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+            if (key == null)
+            {
+                resample = 1;
+            }
             bIsVista = funcs.IsVista();
             if (bIsVista)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using NAudio.Wave;
@@ -31,19 +32,38 @@ namespace Zenrator.Tests
             }
         }
 
-        [Fact]
-        public void WithoutTheResamplerLoadReports1007AndTheFirstPromptSaysSoOnce()
+        [Theory]
+        [InlineData(false, "Error code 1007", true)]
+        [InlineData(true, "Success!", false)]
+        public void WithoutTheResamplerLoadRegistersItOrReports1007AndTheFirstPromptSaysWhichOnce(bool regsvr32, string loadMessage, bool noCompression)
         {
             Ui.Host(false);
-            using (var dialogs = new Dialogs(text => DialogResult.OK))
-            using (var first = new First(new Login()))
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "regsvr32")).FullName;
+            if (regsvr32)
             {
-                first.Show();
-                Ui.Call(first, "OnMouseEnter", EventArgs.Empty);
-                Ui.Call(first, "OnMouseEnter", EventArgs.Empty);
-                Assert.Equal(2, dialogs.Texts.Count);
-                Assert.Contains("Error code 1007", dialogs.Texts[0]);
-                Assert.Contains("does not support audio compression", dialogs.Texts[1]);
+                // Registers as the real one does: the resampler's CLSID key, here in Mono's registry.
+                File.WriteAllText(Path.Combine(bin, "regsvr32.exe"), "#!/bin/sh\nmkdir -p '/etc/mono/registry/ClassesRoot/clsid/{f447b69e-1884-4a7e-8055-346f74d6edb3}'\n");
+                Process.Start("chmod", "+x " + Path.Combine(bin, "regsvr32.exe")).WaitForExit();
+                Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+            }
+            try
+            {
+                using (var dialogs = new Dialogs(text => DialogResult.OK))
+                using (var first = new First(new Login()))
+                {
+                    first.Show();
+                    Ui.Call(first, "OnMouseEnter", EventArgs.Empty);
+                    Ui.Call(first, "OnMouseEnter", EventArgs.Empty);
+                    Assert.Equal(2, dialogs.Texts.Count);
+                    Assert.Contains(loadMessage, dialogs.Texts[0]);
+                    Assert.Equal(noCompression, dialogs.Texts[1].Contains("does not support audio compression"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(bin, true);
             }
         }
 

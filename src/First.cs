@@ -75,10 +75,9 @@ namespace Zenrator
                     TokenElevationType tet = VistaTools.GetElevationType();
                     if (VistaTools.IsElevated() == true) bElev = true;
                     else bElev = false;
-                    TokenElevationType tete = (TokenElevationType)tet;
                     // Default and Full tokens count as allowed to install, and Limited does not.
                     // Any other value leaves bUAC as it was. bElev is checked separately.
-                    switch (tete)
+                    switch (tet)
                     {
                         case TokenElevationType.TokenElevationTypeDefault:
                             bUAC = true;
@@ -265,8 +264,7 @@ namespace Zenrator
                     TokenElevationType tet = VistaTools.GetElevationType();
                     if (VistaTools.IsElevated() == true) bElev = true;
                     else bElev = false;
-                    TokenElevationType tete = (TokenElevationType)tet;
-                    switch (tete)
+                    switch (tet)
                     {
                         case TokenElevationType.TokenElevationTypeDefault:
                             bUAC = true;
@@ -469,19 +467,18 @@ namespace Zenrator
 
         private void MakeEnabled(bool isEnabled)
         {
-            var boo = isEnabled;
-            bClose.Enabled = boo;
-            button1.Enabled = boo;
-            cbMixers.Enabled = boo;
+            bClose.Enabled = isEnabled;
+            button1.Enabled = isEnabled;
+            cbMixers.Enabled = isEnabled;
             // The line list only follows the enabled flag when it holds real choices. The lone
             // "Default" entry stays disabled.
             if (lbMixers.Items.Count > 1)
             {
-                lbMixers.Enabled = boo;
-                lConfigure.Enabled = boo;
+                lbMixers.Enabled = isEnabled;
+                lConfigure.Enabled = isEnabled;
             }
-            bTest.Enabled = boo;
-            label1.Enabled = boo;
+            bTest.Enabled = isEnabled;
+            label1.Enabled = isEnabled;
         }
 
         private void BTestClick(object sender, EventArgs e)
@@ -548,8 +545,7 @@ namespace Zenrator
                     }
                     else
                     {
-                        var coll2 = (MyMixer)cbMixers.SelectedItem;
-                        mMixers.Recording.DeviceId = coll2.LineID.DeviceId;
+                        mMixers.Recording.DeviceId = coll.LineID.DeviceId;
                         MixerLines lines = mMixers.Recording.UserLines;
                         for (int i = 0; i < lines.Count; i++)
                         {
@@ -700,9 +696,8 @@ namespace Zenrator
         /// so the 8000-byte buffer carries half a second per read. If the DMO resampler throws, the
         /// catch plays the unconverted file instead and stores Resample as 1.
         /// </summary>
-        private void Resample(string filester)
+        private void Resample(string filename)
         {
-            var filename = filester;
             try
             {
                 var reader = new WaveFileReader(filename);
@@ -871,12 +866,12 @@ namespace Zenrator
         private void Timer1Tick(object sender, EventArgs e)
         {
             tick++;
-            switch (tick.ToString())
+            switch (tick)
             {
-                case "1":
+                case 1:
                     label2.Text = "Can you hear this";
                     break;
-                case "2":
+                case 2:
                     DialogResult result = MessageBox.Show("Can you hear the recorded clip?", "Zenrator Audio Test", MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes)
                     {
@@ -953,7 +948,7 @@ namespace Zenrator
                     }
                     break;
                 // This resets the test in the same way a No answer does.
-                case "8":
+                case 8:
                     myPlayer.Stop();
                     myPlayer.Dispose();
                     tick = 0;

@@ -19,8 +19,8 @@ namespace Zenrator
         public MMDeviceCollection Devices;
         private WaveIn waveIn;
         private WaveFileWriter writer;
-        private RegistryKey key;
-        private RegistryKey key2;
+        private RegistryKey resamplerKey;
+        private RegistryKey settingsKey;
         public string documental;
         private readonly SoundPlayer myPlayer = new SoundPlayer();
         private readonly Functions funcs = new Functions();
@@ -38,7 +38,7 @@ namespace Zenrator
         public int Check;
         private readonly Login login;
         private Thread _soundThread;
-        private bool _mouse;
+        private bool _prompted;
         private int tick;
         public First(Login parent)
         {
@@ -48,19 +48,19 @@ namespace Zenrator
 
         private void FirstLoad(object sender, EventArgs e)
         {
-            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-            key2 = Registry.CurrentUser.OpenSubKey("Software\\Zenrator LTD\\Mixers", true);
+            resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+            settingsKey = Registry.CurrentUser.OpenSubKey("Software\\Zenrator LTD\\Mixers", true);
             // A missing CLSID key marks the resampler as absent, so the install steps below run.
             // Otherwise resample stays 0.
-            if (key == null)
+            if (resamplerKey == null)
             {
                 resample = 1;
             }
-            // The key is created here so that the SetValue calls later in the form have a writable
-            // target.
-            if (key2 == null)
+            // The settings key is created here so that the SetValue calls later in the form have a
+            // writable target.
+            if (settingsKey == null)
             {
-                key2 = Registry.CurrentUser.CreateSubKey("Software\\Zenrator LTD\\Mixers");
+                settingsKey = Registry.CurrentUser.CreateSubKey("Software\\Zenrator LTD\\Mixers");
             }
             // Both recordings sit in the folder returned by FileCheck. uFilename holds the raw
             // take and cFilename the resampled one.
@@ -72,12 +72,12 @@ namespace Zenrator
             {
                 try
                 {
-                    TokenElevationType tet = VistaTools.GetElevationType();
+                    TokenElevationType elevationType = VistaTools.GetElevationType();
                     if (VistaTools.IsElevated() == true) bElev = true;
                     else bElev = false;
                     // Default and Full tokens count as allowed to install, and Limited does not.
                     // Any other value leaves bUAC as it was. bElev is checked separately.
-                    switch (tet)
+                    switch (elevationType)
                     {
                         case TokenElevationType.TokenElevationTypeDefault:
                             bUAC = true;
@@ -121,15 +121,15 @@ namespace Zenrator
                             process.Start();
                             process.WaitForExit();
                             process.Close();
-                            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-                            if (key != null)
+                            resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+                            if (resamplerKey != null)
                             {
                                 resample = 0;
                                 try
                                 {
-                                    if (key2 != null)
+                                    if (settingsKey != null)
                                     {
-                                        key2.SetValue("Resample", 0);
+                                        settingsKey.SetValue("Resample", 0);
                                     }
                                     MessageBox.Show("Success!");
                                 }
@@ -168,15 +168,15 @@ namespace Zenrator
                         process.Start();
                         process.WaitForExit();
                         process.Close();
-                        key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-                        if (key != null)
+                        resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+                        if (resamplerKey != null)
                         {
                             resample = 0;
                             try
                             {
-                                if (key2 != null)
+                                if (settingsKey != null)
                                 {
-                                    key2.SetValue("Resample", 0);
+                                    settingsKey.SetValue("Resample", 0);
                                 }
                                 MessageBox.Show("Success!");
                             }
@@ -251,8 +251,8 @@ namespace Zenrator
         /// </summary>
         public int LoadComboSettings2()
         {
-            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-            if (key == null)
+            resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+            if (resamplerKey == null)
             {
                 resample = 1;
             }
@@ -261,10 +261,10 @@ namespace Zenrator
             {
                 try
                 {
-                    TokenElevationType tet = VistaTools.GetElevationType();
+                    TokenElevationType elevationType = VistaTools.GetElevationType();
                     if (VistaTools.IsElevated() == true) bElev = true;
                     else bElev = false;
-                    switch (tet)
+                    switch (elevationType)
                     {
                         case TokenElevationType.TokenElevationTypeDefault:
                             bUAC = true;
@@ -447,12 +447,12 @@ namespace Zenrator
         {
             try
             {
-                key2.SetValue("Source", source);
-                key2.SetValue("Mixer", mixer);
-                key2.SetValue("DeviceID", deviceID);
-                key2.SetValue("Resample", resample);
-                key2.SetValue("Alerts", 1);
-                key2.SetValue("Twitter", 0);
+                settingsKey.SetValue("Source", source);
+                settingsKey.SetValue("Mixer", mixer);
+                settingsKey.SetValue("DeviceID", deviceID);
+                settingsKey.SetValue("Resample", resample);
+                settingsKey.SetValue("Alerts", 1);
+                settingsKey.SetValue("Twitter", 0);
             }
             catch
             {
@@ -729,7 +729,7 @@ namespace Zenrator
                 resample = 0;
                 try
                 {
-                    key2.SetValue("Resample", 0);
+                    settingsKey.SetValue("Resample", 0);
                 }
                 catch
                 {
@@ -745,7 +745,7 @@ namespace Zenrator
                 myPlayer.Play();
                 try
                 {
-                    key2.SetValue("Resample", 1);
+                    settingsKey.SetValue("Resample", 1);
                 }
                 catch
                 {
@@ -759,12 +759,12 @@ namespace Zenrator
             {
                 // The CLSID key is read again so the stored Resample value matches what is
                 // installed now, whether or not a test ran.
-                key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-                if (key != null)
+                resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+                if (resamplerKey != null)
                 {
                     try
                     {
-                        key2.SetValue("Resample", 0);
+                        settingsKey.SetValue("Resample", 0);
                     }
                     catch
                     {
@@ -775,7 +775,7 @@ namespace Zenrator
                 {
                     try
                     {
-                        key2.SetValue("Resample", 1);
+                        settingsKey.SetValue("Resample", 1);
                     }
                     catch
                     {
@@ -858,8 +858,8 @@ namespace Zenrator
         private void FirstMouseEnter(object sender, EventArgs e)
         {
             // The prompt is shown only the first time the mouse enters.
-            if (_mouse) return;
-            _mouse = true;
+            if (_prompted) return;
+            _prompted = true;
             MessageBox.Show(resample == 1 ? "In order to setup Zenrator on your system, please select a recording option from the list of devices present on your system. You can change this later under 'Settings'.\n\nPlease note, your system does not support audio compression. Zenrator will still work, but queries will be slower than normal. For ways to rectify this, please see http://www.songspotter.example/faq." : "In order to setup Zenrator on your system, please select a recording option from the list of devices present on your system. You can change this later under 'Settings'. ", "*** ZENRATOR ***");
         }
 
@@ -877,12 +877,12 @@ namespace Zenrator
                     {
                         try
                         {
-                            key2.SetValue("Source", source);
-                            key2.SetValue("Mixer", mixer);
-                            key2.SetValue("DeviceID", deviceID);
-                            key2.SetValue("Alerts", 1);
-                            key2.SetValue("Resample", resample);
-                            key2.SetValue("Twitter", 0);
+                            settingsKey.SetValue("Source", source);
+                            settingsKey.SetValue("Mixer", mixer);
+                            settingsKey.SetValue("DeviceID", deviceID);
+                            settingsKey.SetValue("Alerts", 1);
+                            settingsKey.SetValue("Resample", resample);
+                            settingsKey.SetValue("Twitter", 0);
                         }
                         catch
                         {
@@ -1004,13 +1004,13 @@ namespace Zenrator
         /// </summary>
         private void Process2Exited(object sender, EventArgs e)
         {
-            key = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
-            if (key != null)
+            resamplerKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{f447b69e-1884-4a7e-8055-346f74d6edb3}");
+            if (resamplerKey != null)
             {
                 resample = 0;
                 try
                 {
-                    key2.SetValue("Resample", 0);
+                    settingsKey.SetValue("Resample", 0);
                 }
                 catch
                 {

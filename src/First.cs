@@ -326,8 +326,8 @@ namespace Zenrator
                 bClose.Enabled = true;
                 if (cbMixers.SelectedIndex != iNumWavs)
                 {
-                    var coll = (MyMixer)cbMixers.SelectedItem;
-                    mixer = coll.LineID.MixerName;
+                    var selected = (MyMixer)cbMixers.SelectedItem;
+                    mixer = selected.Mixer.MixerName;
                     // deviceID is 0 for a mixer device and -2 for the recorder entry. This value
                     // is what gets saved to the registry.
                     deviceID = 0;
@@ -357,8 +357,8 @@ namespace Zenrator
             {
                 if (cbMixers.SelectedIndex != iNumWavs)
                 {
-                    var coll = (MyMixer)cbMixers.SelectedItem;
-                    mMixers.Recording.DeviceId = coll.LineID.DeviceId;
+                    var selected = (MyMixer)cbMixers.SelectedItem;
+                    mMixers.Recording.DeviceId = selected.Mixer.DeviceId;
                     MixerLines lines = mMixers.Recording.UserLines;
                     for (int j = 0; j < lines.Count; j++)
                     {
@@ -416,8 +416,8 @@ namespace Zenrator
             {
                 if (cbMixers.SelectedIndex != iNumWavs && source != "Zenrator")
                 {
-                    var coll = (MyObject)lbMixers.SelectedItem;
-                    MixerLine mixerLine = coll.LineID;
+                    var selected = (MyObject)lbMixers.SelectedItem;
+                    MixerLine mixerLine = selected.Line;
                     source = mixerLine.Name;
                     // Only playback-direction lines are selected here. BTestClick later selects
                     // the line whose name equals source.
@@ -520,14 +520,14 @@ namespace Zenrator
                 {
                     //Record std clip using WaveIn
                     waveIn = new WaveIn();
-                    var coll = (MyMixer)cbMixers.SelectedItem;
+                    var selected = (MyMixer)cbMixers.SelectedItem;
                     int devices = WaveIn.DeviceCount;
                     // The capture device is matched by product name to the chosen mixer. If
                     // nothing matches, DeviceNumber keeps its default.
                     for (int i = 0; i < devices; i++)
                     {
                         var capabilities = WaveIn.GetCapabilities(i);
-                        if (capabilities.ProductName == coll.LineID.MixerName)
+                        if (capabilities.ProductName == selected.Mixer.MixerName)
                         {
                             waveIn.DeviceNumber = i;
                         }
@@ -545,7 +545,7 @@ namespace Zenrator
                     }
                     else
                     {
-                        mMixers.Recording.DeviceId = coll.LineID.DeviceId;
+                        mMixers.Recording.DeviceId = selected.Mixer.DeviceId;
                         MixerLines lines = mMixers.Recording.UserLines;
                         for (int i = 0; i < lines.Count; i++)
                         {

@@ -9,13 +9,13 @@ namespace Zenrator
     {
         private readonly string name;
 
-        public MyMixer(string name, MixerDetail lineID)
+        public MyMixer(string name, MixerDetail mixer)
         {
             this.name = name;
-            LineID = lineID;
+            Mixer = mixer;
         }
 
-        public MixerDetail LineID { get; private set; }
+        public MixerDetail Mixer { get; private set; }
 
         public override string ToString()
         {

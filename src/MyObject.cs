@@ -9,13 +9,13 @@ namespace Zenrator
     {
         private readonly string name;
 
-        public MyObject(string name, MixerLine lineID)
+        public MyObject(string name, MixerLine line)
         {
             this.name = name;
-            LineID = lineID;
+            Line = line;
         }
 
-        public MixerLine LineID { get; private set; }
+        public MixerLine Line { get; private set; }
 
         public override string ToString()
         {

@@ -38,7 +38,7 @@ namespace Zenrator
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(First));
             this.button1 = new System.Windows.Forms.Button();
-            this.bClose = new System.Windows.Forms.Button();
+            this.bHelp = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
             this.pictureBox3 = new System.Windows.Forms.PictureBox();
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
@@ -69,15 +69,15 @@ namespace Zenrator
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new System.EventHandler(this.Button1Click);
             // 
-            // bClose
+            // bHelp
             // 
-            this.bClose.Location = new System.Drawing.Point(21, 329);
-            this.bClose.Name = "bClose";
-            this.bClose.Size = new System.Drawing.Size(64, 29);
-            this.bClose.TabIndex = 5;
-            this.bClose.Text = "Help";
-            this.bClose.UseVisualStyleBackColor = true;
-            this.bClose.Click += new System.EventHandler(BCloseClick);
+            this.bHelp.Location = new System.Drawing.Point(21, 329);
+            this.bHelp.Name = "bHelp";
+            this.bHelp.Size = new System.Drawing.Size(64, 29);
+            this.bHelp.TabIndex = 5;
+            this.bHelp.Text = "Help";
+            this.bHelp.UseVisualStyleBackColor = true;
+            this.bHelp.Click += new System.EventHandler(BHelpClick);
             // 
             // panel1
             // 
@@ -234,7 +234,7 @@ namespace Zenrator
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.ClientSize = new System.Drawing.Size(260, 370);
             this.Controls.Add(this.panel1);
-            this.Controls.Add(this.bClose);
+            this.Controls.Add(this.bHelp);
             this.Controls.Add(this.button1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -255,7 +255,7 @@ namespace Zenrator
         }
         #endregion
         private Button button1;
-        private Button bClose;
+        private Button bHelp;
         private Panel panel1;
         private ComboBox cbMixers;
         private Process process1;

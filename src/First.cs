@@ -323,7 +323,7 @@ namespace Zenrator
                 lConfigure.Enabled = true;
                 lbMixers.Enabled = true;
                 label1.Enabled = false;
-                bClose.Enabled = true;
+                bHelp.Enabled = true;
                 if (cbMixers.SelectedIndex != iNumWavs)
                 {
                     var selected = (MyMixer)cbMixers.SelectedItem;
@@ -467,7 +467,7 @@ namespace Zenrator
 
         private void MakeEnabled(bool isEnabled)
         {
-            bClose.Enabled = isEnabled;
+            bHelp.Enabled = isEnabled;
             button1.Enabled = isEnabled;
             cbMixers.Enabled = isEnabled;
             // The line list only follows the enabled flag when it holds real choices. The lone
@@ -841,9 +841,9 @@ namespace Zenrator
         }
 
         /// <summary>
-        /// The button named bClose is labelled Help in the designer and opens the FAQ page.
+        /// Opens the FAQ page.
         /// </summary>
-        private static void BCloseClick(object sender, EventArgs e)
+        private static void BHelpClick(object sender, EventArgs e)
         {
             try
             {

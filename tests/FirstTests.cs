@@ -194,7 +194,7 @@ namespace Zenrator.Tests
             using (var first = new First(new Login()))
             {
                 first.Show();
-                Ui.Get<Button>(first, "bClose").PerformClick();
+                Ui.Get<Button>(first, "bHelp").PerformClick();
                 Assert.Single(dialogs.Texts, text => text.Contains("Error code 1008"));
             }
         }

@@ -9,7 +9,6 @@ using System.Threading;
 using NAudio.Wave;
 using CoreAudioApi;
 using WaveLib.AudioMixer;
-using System.Web;
 using Zenrator.Properties;
 
 namespace Zenrator
